@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class GlobalVars{
+	public static bool isMute = false;
+}

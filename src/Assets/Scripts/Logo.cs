@@ -1,0 +1,22 @@
+using UnityEngine;
+using System.Collections;
+
+public class Logo : MonoBehaviour {
+	public string levelName;
+
+    void Start()  
+    {  
+        StartCoroutine(YourFunction());
+    }
+    IEnumerator YourFunction()
+    {
+        yield return new WaitForSeconds(1f); 
+        GetComponent<AudioSource>().Play();  
+        yield return new WaitForSeconds(2f); 
+        Application.LoadLevel(levelName);
+    }
+    void OnMouseDown() 
+    {
+    	Application.OpenURL("http://www.dicestudio.example");
+    }
+}
