@@ -30,15 +30,21 @@ public class JobTests
 		return printed.ToString();
 	}
 
-	// Clicks the roll button and runs frames until the round is shown; returns the credit before it.
-	static int Roll()
+	// Runs frames until the round is shown.
+	static void WaitForTheRound()
 	{
-		int credit = Controller.credit;
-		Player.Run("click RollButton");
 		for (int frame = 0; frame < 500 && !Label("WinLoseText").enabled; frame++)
 		{
 			Player.Run("wait 0.02");
 		}
+	}
+
+	// Rolls and waits for the round; returns the credit before it.
+	static int Roll()
+	{
+		int credit = Controller.credit;
+		Player.Run("click RollButton");
+		WaitForTheRound();
 		return credit;
 	}
 
@@ -169,23 +175,35 @@ public class JobTests
 	public void RollThrowsBothDiceAndShowsTheRound()
 	{
 		Player.Load("Main");
-		Transform dice = GameObject.Find("Dice1").transform, mainCamera = GameObject.Find("Main Camera").transform;
-		Vector3 start = dice.position, cameraStart = mainCamera.position;
-		int credit = Roll();
-		Assert.Null(GameObject.Find("RollButton"));
-		Assert.Equal(Vector3.zero, dice.GetComponent<Rigidbody>().velocity);
-		Assert.Equal(Vector3.zero, GameObject.Find("Dice2").GetComponent<Rigidbody>().velocity);
-		Assert.NotEqual(start, dice.position);
-		Assert.True((mainCamera.position - dice.position - new Vector3(1, 5, -1)).magnitude < 0.5f);
-		AssertRound(credit, 1, false);
-		Player.Run("wait 2");
+		Transform[] dice = { GameObject.Find("Dice1").transform, GameObject.Find("Dice2").transform };
+		Transform mainCamera = GameObject.Find("Main Camera").transform;
+		Vector3[] starts = { dice[0].position, dice[1].position };
+		Vector3 cameraStart = mainCamera.position;
 		Player.Run("click RollButton");
-		Assert.Equal(start, dice.position);
+		Assert.Null(GameObject.Find("RollButton"));
+		Assert.NotEqual(starts[0], dice[0].position);
+		Assert.NotEqual(starts[1], dice[1].position);
+		WaitForTheRound();
+		Assert.Equal(Vector3.zero, dice[0].GetComponent<Rigidbody>().velocity);
+		Assert.Equal(Vector3.zero, dice[1].GetComponent<Rigidbody>().velocity);
+		Assert.True((mainCamera.position - dice[0].position - new Vector3(1, 5, -1)).magnitude < 0.5f);
+		Assert.True(Vector3.Angle(mainCamera.forward, dice[0].position - mainCamera.position) < 1);
+		Quaternion looking = mainCamera.rotation;
+		Player.Run("wait 0.02");
+		Assert.True(looking == mainCamera.rotation);
+		Assert.Equal(1, GameObject.Find("ResultPanel").GetComponent<CanvasRenderer>().GetAlpha());
+		Assert.True(Label("DicesResultText").enabled && Label("RoundResultText").enabled);
+		AssertRound(10, 1, false);
+		Player.Run("wait 2");
+		AssertRound(10, 1, false);
+		Player.Run("click RollButton");
+		Assert.Null(GameObject.Find("RollButton"));
+		Assert.Equal(starts, new[] { dice[0].position, dice[1].position });
 		Assert.True((mainCamera.position - cameraStart).magnitude < 0.01f);
 		Player.Run("wait 1.9");
-		Assert.Equal(start, dice.position);
+		Assert.Equal(starts, new[] { dice[0].position, dice[1].position });
 		Player.Run("wait 0.2");
-		Assert.NotEqual(start, dice.position);
+		Assert.NotEqual(starts[0], dice[0].position);
 	}
 
 	[Fact]
@@ -209,25 +227,29 @@ public class JobTests
 		Player.Run("wait 0.1");
 		Assert.NotNull(GameObject.Find("GameOverPanel"));
 		Assert.Equal(0, GameObject.Find("ResultPanel").GetComponent<CanvasRenderer>().GetAlpha());
+		Assert.False(Label("WinLoseText").enabled);
 		Player.Run("r");
 		Assert.NotSame(lost, Controller);
 		Assert.Equal("CREDIT: $10", Label("BankAccountText").text);
 	}
 
 	[Fact]
-	public void RoundsReadTheFacesAndMoveTheCreditByParityAgainstTheBet()
+	public void RoundsReadEveryFaceAndMoveTheCreditByParityAgainstTheBet()
 	{
 		Player.Load("Main");
+		Controller.credit = 100;
 		Player.Run("click IncrementBet");
 		Player.Run("click IncrementBet");
+		bool[] faces = new bool[7];
 		bool won = false, lost = false;
-		for (int round = 0; !(won && lost); round++)
+		for (int round = 0; Array.IndexOf(faces, false, 1) > 0 || !(won && lost); round++)
 		{
-			Assert.True(round < 40);
+			Assert.True(round < 100);
 			bool even = round % 2 == 0;
 			Player.Run(even ? "click EvenButton" : "click OddButton");
 			Assert.Equal(even ? "YOUR BET: EVEN" : "YOUR BET: ODD", Label("ChoiseText").text);
 			AssertRound(Roll(), 3, even);
+			faces[Face("Dice1")] = faces[Face("Dice2")] = true;
 			won |= Label("WinLoseText").text == "YOU WIN";
 			lost |= Label("WinLoseText").text == "YOU LOSE";
 			Player.Run("wait 2");
@@ -238,11 +260,15 @@ public class JobTests
 	public void HiddenAndBlockedButtonsChangeNothing()
 	{
 		Player.Load("Main");
-		Player.Run("click RollButton");
-		Assert.StartsWith("No active object", Player.Run("click RollButton"));
 		Player.Run("click IncrementBet");
 		Player.Run("click EvenButton");
-		Assert.Equal("Bet value: $1", Label("BetText").text);
-		Assert.Equal("YOUR BET: ODD", Label("ChoiseText").text);
+		Player.Run("click RollButton");
+		Assert.StartsWith("No active object", Player.Run("click RollButton"));
+		foreach (string button in new[] { "IncrementBet", "DecrementBet", "OddButton" })
+		{
+			Player.Run("click " + button);
+			Assert.Equal("Bet value: $2", Label("BetText").text);
+			Assert.Equal("YOUR BET: EVEN", Label("ChoiseText").text);
+		}
 	}
 }
