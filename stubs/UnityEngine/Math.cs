@@ -83,7 +83,7 @@ namespace UnityEngine
 		}
 
 		// The nearest rotation made of whole quarter turns.
-		public static Quaternion Snap(Quaternion rotation)
+		internal static Quaternion Snap(Quaternion rotation)
 		{
 			Quaternion nearest = new Quaternion(0, 0, 0, 1);
 			for (int i = 1; i < 64; i++)
