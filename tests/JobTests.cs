@@ -62,7 +62,7 @@ public class JobTests
 		Assert.Equal(first + " " + second, Label("DicesResultText").text);
 		bool win = (first + second) % 2 == (even ? 0 : 1);
 		Assert.Equal(win ? "YOU WIN" : "YOU LOSE", Label("WinLoseText").text);
-		Assert.Equal("CREDIT: $" + (win ? creditBefore + bet : creditBefore - 1), Label("BankAccountText").text);
+		Assert.Equal("CREDIT: $" + (win ? creditBefore + bet : creditBefore - bet), Label("BankAccountText").text);
 	}
 
 	[Fact]
@@ -155,10 +155,11 @@ public class JobTests
 	}
 
 	[Fact]
-	public void BetValueStaysWithinOneToTenAndPaysBetCoinTimesBet()
+	public void BetValueStaysWithinOneToTenAndTheCreditAndPaysBetCoinTimesBet()
 	{
 		Player.Load("Main");
 		Controller.betCoin = 2;
+		Controller.credit = 20;
 		foreach ((string button, int bet) in new[] { ("IncrementBet", 10), ("DecrementBet", 1) })
 		{
 			for (int click = 0; click < 10; click++)
@@ -169,6 +170,12 @@ public class JobTests
 			Assert.Equal("ODD: $" + 2 * bet, Label("OddText").text);
 			Assert.Equal("EVEN: $" + 2 * bet, Label("EvenText").text);
 		}
+		Controller.credit = 7;
+		for (int click = 0; click < 5; click++)
+		{
+			Player.Run("click IncrementBet");
+		}
+		Assert.Equal("Bet value: $3", Label("BetText").text);
 	}
 
 	[Fact]
@@ -207,18 +214,20 @@ public class JobTests
 	}
 
 	[Fact]
-	public void LosingBelowTheBetEndsTheGameAndROnlyThenRestarts()
+	public void LosingBelowTheStakeEndsTheGameAndROnlyThenRestarts()
 	{
 		for (int attempt = 0; attempt == 0 || Label("WinLoseText").text != "YOU LOSE"; attempt++)
 		{
 			Assert.True(attempt < 50);
 			Player.Load("Main");
-			for (int click = 0; click < 9; click++)
+			Controller.betCoin = 2;
+			for (int click = 0; click < 2; click++)
 			{
 				Player.Run("click IncrementBet");
 			}
 			Roll();
 		}
+		Assert.Equal("CREDIT: $4", Label("BankAccountText").text);
 		GameController lost = Controller;
 		Player.Run("r");
 		Player.Run("wait 1.8");

@@ -174,7 +174,7 @@ public class GameController : MonoBehaviour
 	{
 		ComputeResult();
 		hud.DisplayResult(true);
-		if (credit >= currentBet)
+		if (credit >= betCoin * currentBet)
 		{
 			StartCoroutine(WaitRoundFinished());
 		}
@@ -202,7 +202,7 @@ public class GameController : MonoBehaviour
 		}
 		else
 		{
-			credit = credit - betCoin;
+			credit = credit - (betCoin * currentBet);
 		}
 	}
 

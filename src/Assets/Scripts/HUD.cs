@@ -95,7 +95,7 @@ public class HUD : MonoBehaviour
 
 	private void OnIncrementBet()
 	{
-		if (gameController.CurrentBet < 10)
+		if (gameController.CurrentBet < 10 && gameController.BetCoin * (gameController.CurrentBet + 1) <= gameController.Credit)
 		{
 			gameController.CurrentBet = gameController.CurrentBet + 1;
 			UpdateBet();
