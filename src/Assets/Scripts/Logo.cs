@@ -6,9 +6,9 @@ public class Logo : MonoBehaviour {
 
     void Start()  
     {  
-        StartCoroutine(YourFunction());
+        StartCoroutine(PlaySoundAndLoadLevel());
     }
-    IEnumerator YourFunction()
+    IEnumerator PlaySoundAndLoadLevel()
     {
         yield return new WaitForSeconds(1f); 
         GetComponent<AudioSource>().Play();  
