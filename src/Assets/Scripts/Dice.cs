@@ -111,12 +111,12 @@ public class Dice : MonoBehaviour
 					if (name == ("Dice1"))
 					{
 						gc.CanThrowArray[0] = true;
-						gc.ComputeResultDiece1(dice.transform);
+						gc.ComputeResultDice1(dice.transform);
 					}
 					else if (name == ("Dice2"))
 					{
 						gc.CanThrowArray[1] = true;
-						gc.ComputeResultDiece2(dice.transform);
+						gc.ComputeResultDice2(dice.transform);
 					}
 					gc.BlockHUD(false);
 				}

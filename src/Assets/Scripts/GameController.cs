@@ -119,13 +119,13 @@ public class GameController : MonoBehaviour
 		set { wasThrowArray = value; }
 	}
 
-	public void ComputeResultDiece1(Transform transform)
+	public void ComputeResultDice1(Transform transform)
 	{
 		dice1Result = ComputeResult(transform);
 		resultComputed[0] = true;
 	}
 
-	public void ComputeResultDiece2(Transform transform)
+	public void ComputeResultDice2(Transform transform)
 	{
 		dice2Result = ComputeResult(transform);
 		resultComputed[1] = true;
