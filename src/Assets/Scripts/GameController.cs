@@ -237,18 +237,6 @@ public class GameController : MonoBehaviour
 		dice2.ThrowDice();
 	}
 
-	public bool[] CanTrowAway
-	{
-		get { return canThrowArray; }
-		set { canThrowArray = value; }
-	}
-
-	public bool[] WasTrowAway
-	{
-		get { return wasThrowArray; }
-		set { wasThrowArray = value; }
-	}
-
 	public bool[] ResultComputed
 	{
 		get { return resultComputed; }
