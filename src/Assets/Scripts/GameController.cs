@@ -133,36 +133,36 @@ public class GameController : MonoBehaviour
 
 	private int ComputeResult(Transform transform)
 	{
-		int dot1 = Mathf.FloorToInt(Vector3.Angle(transform.up, Vector3.up));
-		int dot6 = Mathf.FloorToInt(Vector3.Angle(-transform.up, Vector3.up));
-		int dot2 = Mathf.FloorToInt(Vector3.Angle(transform.right, Vector3.up));
-		int dot5 = Mathf.FloorToInt(Vector3.Angle(-transform.right, Vector3.up));
-		int dot3 = Mathf.FloorToInt(Vector3.Angle(transform.forward, Vector3.up));
-		int dot4 = Mathf.FloorToInt(Vector3.Angle(-transform.forward, Vector3.up));
+		int face1Angle = Mathf.FloorToInt(Vector3.Angle(transform.up, Vector3.up));
+		int face6Angle = Mathf.FloorToInt(Vector3.Angle(-transform.up, Vector3.up));
+		int face3Angle = Mathf.FloorToInt(Vector3.Angle(transform.right, Vector3.up));
+		int face4Angle = Mathf.FloorToInt(Vector3.Angle(-transform.right, Vector3.up));
+		int face5Angle = Mathf.FloorToInt(Vector3.Angle(transform.forward, Vector3.up));
+		int face2Angle = Mathf.FloorToInt(Vector3.Angle(-transform.forward, Vector3.up));
 
 		int result = -1;
 
-		if (dot1 == 0) 
+		if (face1Angle == 0) 
 		{
 			result = 1;
 		} 
-		else if (dot4 == 0) 
+		else if (face2Angle == 0) 
 		{
 			result = 2;
 		} 
-		else if (dot2 == 0) 
+		else if (face3Angle == 0) 
 		{
 			result = 3;
 		} 
-		else if (dot5 == 0) 
+		else if (face4Angle == 0) 
 		{
 			result = 4;
 		} 
-		else if (dot3 == 0) 
+		else if (face5Angle == 0) 
 		{
 			result = 5;
 		} 
-		else if (dot6 == 0) 
+		else if (face6Angle == 0) 
 		{
 			result = 6;
 		}
