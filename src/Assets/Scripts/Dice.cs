@@ -78,8 +78,8 @@ public class Dice : MonoBehaviour
 		Vector3 rotation = new Vector3(rx, ry, rz);
 		GetComponent<Rigidbody>().AddTorque(rotation);
 
-		int directionY = Random.Range(100000, 120000);
-		Vector3 direction = new Vector3(0.0f, 0.0f, directionY); 
+		int directionZ = Random.Range(100000, 120000);
+		Vector3 direction = new Vector3(0.0f, 0.0f, directionZ); 
 		GetComponent<Rigidbody>().AddForce(direction);
 
 		if (name == ("Dice1"))
