@@ -54,11 +54,11 @@ public class Dice : MonoBehaviour
 		Quaternion rotation = Quaternion.Euler(ax, ay, az);
 		transform.rotation = rotation;
 
-		if (name == ("Dice1"))
+		if (name == "Dice1")
 		{
 			gc.CanThrowArray[0] = false;
 		}
-		else if (name == ("Dice2"))
+		else if (name == "Dice2")
 		{
 			gc.CanThrowArray[1] = false;
 		}							
@@ -82,12 +82,12 @@ public class Dice : MonoBehaviour
 		Vector3 direction = new Vector3(0.0f, 0.0f, directionZ); 
 		GetComponent<Rigidbody>().AddForce(direction);
 
-		if (name == ("Dice1"))
+		if (name == "Dice1")
 		{
 			gc.CanThrowArray[0] = false;
 			gc.WasThrowArray[0] = true;
 		}
-		else if (name == ("Dice2"))
+		else if (name == "Dice2")
 		{
 			gc.CanThrowArray[1] = false;
 			gc.WasThrowArray[1] = true;
@@ -108,12 +108,12 @@ public class Dice : MonoBehaviour
 				if (dice.GetComponent<Rigidbody>().velocity == Vector3.zero)
 				{
 					isMoving = false;
-					if (name == ("Dice1"))
+					if (name == "Dice1")
 					{
 						gc.CanThrowArray[0] = true;
 						gc.ComputeResultDice1(dice.transform);
 					}
-					else if (name == ("Dice2"))
+					else if (name == "Dice2")
 					{
 						gc.CanThrowArray[1] = true;
 						gc.ComputeResultDice2(dice.transform);
