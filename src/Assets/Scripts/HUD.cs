@@ -54,11 +54,11 @@ public class HUD : MonoBehaviour
 	void Start() 
 	{		
 		gameOverPanel.SetActive(false);
-		this.rollButton.onClick.AddListener(new UnityEngine.Events.UnityAction(OnRollButton));
-		this.incrementBet.onClick.AddListener(new UnityEngine.Events.UnityAction(OnIncrementBet));
-		this.decrementBet.onClick.AddListener(new UnityEngine.Events.UnityAction(OnDecrementBet));  
-		this.oddButton.onClick.AddListener(new UnityEngine.Events.UnityAction(OnOddButton));  
-		this.evenButton.onClick.AddListener(new UnityEngine.Events.UnityAction(OnEvenButton));
+		rollButton.onClick.AddListener(OnRollButton);
+		incrementBet.onClick.AddListener(OnIncrementBet);
+		decrementBet.onClick.AddListener(OnDecrementBet);
+		oddButton.onClick.AddListener(OnOddButton);
+		evenButton.onClick.AddListener(OnEvenButton);
 	}
 
 	public void Init()
