@@ -195,7 +195,7 @@ public class GameController : MonoBehaviour
 	{
 		int sum = Dice1Result + Dice2Result;
 		resultType = ((sum % 2) == 0) ? BET_TYPE.EVEN_TYPE : BET_TYPE.ODD_TYPE;
-		isWin = (resultType == betType) ? true : false;
+		isWin = resultType == betType;
 		if (isWin)
 		{
 			credit = credit + (betCoin * currentBet);
